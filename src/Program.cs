@@ -19,11 +19,13 @@ namespace AQDX17Updater
 
             try
             {
-                Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource);
-                int size = (int)s.Length;
-                byte[] bytes = new byte[size];
-                s.Read(bytes, 0, size);
-                File.WriteAllBytes(mspPath, bytes);
+                using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource))
+                {
+                    int size = (int)s.Length;
+                    byte[] bytes = new byte[size];
+                    s.Read(bytes, 0, size);
+                    File.WriteAllBytes(mspPath, bytes);
+                }
             }
             catch (Exception)
             {
@@ -59,8 +61,11 @@ namespace AQDX17Updater
                         p.WaitForExit(250);
                     }
                     Console.WriteLine();
-                    Console.WriteLine("Finished!");
+                    // A failed or cancelled patch is reported, and its exit code is the updater's.
+                    Environment.ExitCode = p.ExitCode;
+                    Console.WriteLine(p.ExitCode == 0 ? "Finished!" : "Error updating BELVIVEL Designer Deluxe!");
                 }
+                File.Delete(mspPath);
 
                 string aqpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "FenviVia", "BELVIVEL Designer Deluxe 2017", "aqdx17.exe");
                 if (File.Exists(aqpath))

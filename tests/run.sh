@@ -15,19 +15,20 @@ printf '\033OP' | script -qec "TMPDIR=/nonexistent mono $exe" /dev/null >/dev/nu
 
 # the update, then the installed program's stand-in, from stubs/
 tmp=$(mktemp -d); trap 'rm -rf "$tmp"' EXIT
-out=$(cd stubs && TMPDIR=$tmp mono "$exe"); rc=$?
+(cd stubs && TMPDIR=$tmp exec mono "$exe") >"$tmp/out" & pid=$!
+until grep -q "Applying patch" "$tmp/out" || ! kill -0 $pid 2>/dev/null; do sleep .1; done
+cmp -s "$tmp"/aqdx17*.msp src/AQDX17.msp; check "patch written byte for byte"
+wait $pid; rc=$? out=$(<"$tmp/out")
 lines=$(sed 's/^\.*//; /^$/d' <<<"$out")
 [[ $lines =~ ^"Updating BELVIVEL Designer Deluxe 2017 with AQDX17Updater.AQDX17.msp"$'\n'"Applying patch $tmp/aqdx17"[0-9]+".msp /qb"$'\n'"Finished!"$'\n' ]]; check "update lines in order"
 [[ $out == *..* ]]; check "dots while the patch runs"
 [ $rc = 0 ]; check "update exits 0"
-cmp -s "$tmp"/aqdx17*.msp src/AQDX17.msp; check "patch written byte for byte"
 [[ $out == *"Finished!"$'\n'"aqdx17 started" ]]; check "installed program started after Finished!"
 
-# a second run, from a folder without the installed program, writes a new file and starts nothing
+# a second run, from a folder without the installed program: the patch fails, which is reported
 out=$(cd "$tmp" && TMPDIR=$tmp mono "$exe"); rc=$?
-[[ $rc = 0 && $out == *Finished!* && $out != *"aqdx17 started"* ]]; check "no installed program, still exits 0"
-files=("$tmp"/aqdx17*.msp)
-[ ${#files[@]} = 2 ]; check "second run writes a second file"
+[[ $rc = $((1642 % 256)) && $out == *"Error updating BELVIVEL Designer Deluxe!" && $out != *Finished!* ]]; check "failed patch reported, exits with its code"
+! compgen -G "$tmp/aqdx17*.msp" >/dev/null; check "no patch left after either run"
 
 echo "$pass passed, $fail failed"
 ((fail == 0))
