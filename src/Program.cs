@@ -4,8 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 
-using Console = System.Console;
-
 namespace AQDX17Updater
 {
     class Program
