@@ -35,11 +35,11 @@ namespace AQDX17Updater
             if (mspPath.Length > 0)
             {
                 Console.WriteLine("Updating BELVIVEL Designer Deluxe 2017 with " + resource);
-                ProcessStartInfo fi = new ProcessStartInfo(mspPath);
-                fi.Arguments = "/qb";
-                fi.ErrorDialog = true;
+                ProcessStartInfo startInfo = new ProcessStartInfo(mspPath);
+                startInfo.Arguments = "/qb";
+                startInfo.ErrorDialog = true;
 
-                using (Process p = Process.Start(fi))
+                using (Process p = Process.Start(startInfo))
                 {
                     int c = 0;
                     while (!p.HasExited)
